@@ -1,0 +1,7 @@
+public class BoxCrateBehavior : OpenableBehavior
+{
+	public BoxCrateBehavior()
+		: base(PropPrototypeId.BoxCrate)
+	{
+	}
+}

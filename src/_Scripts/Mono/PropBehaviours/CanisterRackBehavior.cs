@@ -1,0 +1,7 @@
+public class CanisterRackBehavior : RefreshableLootBehavior
+{
+	public CanisterRackBehavior()
+		: base(PropPrototypeId.CanisterRack)
+	{
+	}
+}

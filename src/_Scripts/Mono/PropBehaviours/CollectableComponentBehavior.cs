@@ -1,0 +1,7 @@
+public class CollectableComponentBehavior : CollectableItemBehavior
+{
+	public CollectableComponentBehavior()
+		: base(PropPrototypeId.CollectableComponent)
+	{
+	}
+}

@@ -1,0 +1,7 @@
+public class CollectableOverrideModuleBehavior : CollectableItemBehavior
+{
+	public CollectableOverrideModuleBehavior()
+		: base(PropPrototypeId.CollectableOverrideModule)
+	{
+	}
+}

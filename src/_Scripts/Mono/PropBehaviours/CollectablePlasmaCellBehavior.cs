@@ -1,0 +1,7 @@
+public class CollectablePlasmaCellBehavior : CollectableItemBehavior
+{
+	public CollectablePlasmaCellBehavior()
+		: base(PropPrototypeId.CollectablePlasmaCell)
+	{
+	}
+}

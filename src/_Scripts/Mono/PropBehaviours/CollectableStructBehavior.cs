@@ -1,0 +1,7 @@
+public class CollectableStructBehavior : CollectableItemBehavior
+{
+	public CollectableStructBehavior()
+		: base(PropPrototypeId.CollectableStruct)
+	{
+	}
+}

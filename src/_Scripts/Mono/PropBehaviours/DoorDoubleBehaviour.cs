@@ -1,0 +1,7 @@
+public class DoorDoubleBehaviour : InputDoorBehaviour
+{
+	public DoorDoubleBehaviour()
+		: base(PropPrototypeId.DoorDouble)
+	{
+	}
+}

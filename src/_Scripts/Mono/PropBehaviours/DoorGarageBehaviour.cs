@@ -1,0 +1,7 @@
+public class DoorGarageBehaviour : InputDoorBehaviour
+{
+	public DoorGarageBehaviour()
+		: base(PropPrototypeId.DoorGarage)
+	{
+	}
+}

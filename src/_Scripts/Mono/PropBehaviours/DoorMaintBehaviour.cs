@@ -1,0 +1,15 @@
+public class DoorMaintBehaviour : DoorBehaviour, IOwnParts
+{
+	public ItemSocket openSocket;
+
+	public DoorMaintBehaviour()
+		: base(PropPrototypeId.DoorMaint)
+	{
+	}
+
+	public override void Awake()
+	{
+		base.Awake();
+		openSocket.Setup(base.gameObject);
+	}
+}

@@ -1,0 +1,7 @@
+public class DoorSingleBehaviour : InputDoorBehaviour
+{
+	public DoorSingleBehaviour()
+		: base(PropPrototypeId.DoorSingle)
+	{
+	}
+}

@@ -1,0 +1,9 @@
+public class DoubleDoorTwinInputBehaviour : InputDoorBehaviour
+{
+	public FluidPrototypeId secondNeeded;
+
+	public DoubleDoorTwinInputBehaviour()
+		: base(PropPrototypeId.DoorDoubleTwinInput)
+	{
+	}
+}

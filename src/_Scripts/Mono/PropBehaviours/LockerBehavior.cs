@@ -1,0 +1,7 @@
+public class LockerBehavior : OpenableBehavior
+{
+	public LockerBehavior()
+		: base(PropPrototypeId.Locker)
+	{
+	}
+}

@@ -1,0 +1,7 @@
+public class OverheadLockerBehavior : RefreshableLootBehavior
+{
+	public OverheadLockerBehavior()
+		: base(PropPrototypeId.OverheadLocker)
+	{
+	}
+}

@@ -1,0 +1,7 @@
+public class OxyRackBehavior : RefreshableLootBehavior
+{
+	public OxyRackBehavior()
+		: base(PropPrototypeId.OxyRack)
+	{
+	}
+}

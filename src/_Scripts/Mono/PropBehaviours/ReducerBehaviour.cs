@@ -1,0 +1,12 @@
+public class ReducerBehaviour : PropBehaviour, IAmMovable
+{
+	public ReducerBehaviour()
+		: base(PropPrototypeId.Reducer)
+	{
+	}
+
+	public PropHandle GetHandle()
+	{
+		return propHandle;
+	}
+}

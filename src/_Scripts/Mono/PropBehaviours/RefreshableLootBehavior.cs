@@ -1,0 +1,59 @@
+using UnityEngine;
+
+public class RefreshableLootBehavior : PropBehaviour, IOwnParts
+{
+	public ItemSocket openSocket;
+
+	public StackOutputSlot outputSlot;
+
+	public InventoryItemPrototypeId itemGiven = InventoryItemPrototypeId.Scrap;
+
+	public int maxAmount = 1;
+
+	public int amountPerPull = 1;
+
+	[HideInInspector]
+	public float secondsPerItem = 1f;
+
+	public RefreshableLootBehavior(PropPrototypeId id)
+		: base(id)
+	{
+	}
+
+	public override void Awake()
+	{
+		base.Awake();
+		outputSlot.Setup(base.gameObject);
+	}
+
+	public override void resetVisualisation()
+	{
+		if (openSocket != null)
+		{
+			openSocket.Setup(base.gameObject);
+		}
+		outputSlot.SetSlotMaxSize(maxAmount);
+	}
+
+	public override void Update()
+	{
+		ulong num = 12L;
+		if ((ulong)base.gameObject.GetInstanceID() % num != SystemHolder.instance.world.data.currentTick % num)
+		{
+			return;
+		}
+		unsafe
+		{
+			Prop* ptr = SystemHolder.instance.world.tryGet(propHandle, PropPrototypeId);
+			if (ptr == null)
+			{
+				return;
+			}
+			outputSlot.SetAmount(ptr->data.refreshable.storedAmount);
+			if (openSocket != null)
+			{
+				openSocket.UpdateVisuals();
+			}
+		}
+	}
+}

@@ -1,0 +1,7 @@
+public class SourceAetherBehaviour : PropBehaviour
+{
+	public SourceAetherBehaviour()
+		: base(PropPrototypeId.SourceAether)
+	{
+	}
+}

@@ -1,0 +1,7 @@
+public class SourceFluxBehaviour : PropBehaviour
+{
+	public SourceFluxBehaviour()
+		: base(PropPrototypeId.SourceFlux)
+	{
+	}
+}

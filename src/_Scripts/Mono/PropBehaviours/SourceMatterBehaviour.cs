@@ -1,0 +1,7 @@
+public class SourceMatterBehaviour : PropBehaviour
+{
+	public SourceMatterBehaviour()
+		: base(PropPrototypeId.SourceMatter)
+	{
+	}
+}

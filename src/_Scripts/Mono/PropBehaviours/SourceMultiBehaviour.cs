@@ -1,0 +1,24 @@
+public class SourceMultiBehaviour : PropBehaviour, IOwnParts
+{
+	public ItemSocket upgrade0;
+
+	public ItemSocket upgrade1;
+
+	public FluidPrototypeId fluidType = FluidPrototypeId.Spark;
+
+	public SourceMultiBehaviour()
+		: base(PropPrototypeId.SourceMulti)
+	{
+	}
+
+	private void OnEnable()
+	{
+		upgrade0.Setup(base.gameObject);
+		upgrade1.Setup(base.gameObject);
+	}
+
+	public PropHandle GetHandle()
+	{
+		return propHandle;
+	}
+}

@@ -1,0 +1,7 @@
+public class SourceSparkBehaviour : PropBehaviour
+{
+	public SourceSparkBehaviour()
+		: base(PropPrototypeId.SourceSpark)
+	{
+	}
+}

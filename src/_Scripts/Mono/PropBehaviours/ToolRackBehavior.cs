@@ -1,0 +1,7 @@
+public class ToolRackBehavior : RefreshableLootBehavior
+{
+	public ToolRackBehavior()
+		: base(PropPrototypeId.ToolRack)
+	{
+	}
+}

@@ -1,0 +1,24 @@
+using UnityEngine;
+
+public abstract class PropPart : MonoBehaviour
+{
+	protected PropBehaviour owner;
+
+	public void Awake()
+	{
+		for (Transform parent = base.transform; owner == null; parent = parent.parent)
+		{
+			owner = parent.GetComponent<PropBehaviour>();
+		}
+	}
+
+	public void Setup(GameObject owner)
+	{
+		this.owner = owner.GetComponent<PropBehaviour>();
+	}
+
+	public GameObject GetGameObject()
+	{
+		return base.gameObject;
+	}
+}

@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class ConnectionInteractionCollider : MonoBehaviour
+{
+	public ConnectionPointBody GetConnectionPoint()
+	{
+		return GetComponent<ConnectionPointBody>();
+	}
+}

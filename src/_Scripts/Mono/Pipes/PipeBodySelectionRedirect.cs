@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class PipeBodySelectionRedirect : MonoBehaviour
+{
+	public PipeBody redirectTo;
+}

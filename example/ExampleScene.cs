@@ -48,11 +48,11 @@ public static class ExampleScene
         floor.AddComponent<PlacementTargetProvider>().AllowedPlacementTypes = PlacementTargetProvider.PlacementTypes.Pipes;
 
         player = child(scene, "Player");
-        player.transform.position = new Vector3(0, 1.6f, -3);
         systemHolder.playerObject = player.AddComponent<PlayerObject>();
         player.AddComponent<PlayerHudController>();
         eye = child(player, "Camera").transform;
         Camera camera = eye.gameObject.AddComponent<Camera>();
+        player.transform.position = new Vector3(0, 1.6f, -3);
 
         GameObject fakePipe = child(prefabs, "Pipe hologram");
         fakePipe.AddComponent<FakePipeBody>().pipeMesh = child(fakePipe, "Mesh");

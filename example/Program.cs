@@ -84,7 +84,7 @@ public static class Program
         text.AppendLine("left: " + prompt("-left-click"));
         text.AppendLine("right: " + prompt("-right-click"));
         text.AppendLine("inventory: " + string.Join(" ", Enum.GetValues<InventoryItemPrototypeId>().Where(id => world.data.inventory.getCount(id) != 0).Select(id => $"{id}={world.data.inventory.getCount(id)}")));
-        text.AppendLine("research: " + string.Join(" ", Enum.GetNames<ResearchId>().Where(name => world.data.researchData.getUnlocked(Enum.Parse<ResearchId>(name)))));
+        text.AppendLine("research: " + string.Join(" ", Enum.GetValues<ResearchId>().Distinct().Where(world.data.researchData.getUnlocked)));
         text.AppendLine($"substrates claimed: {world.data.goalData.substratesClaimed}, research points: {world.data.goalData.researchPointsProduced}");
         text.AppendLine($"player: {ExampleScene.player.transform.position}");
 

@@ -245,7 +245,7 @@ public static class PropLogic
 
     public static unsafe ulong getTickCountToMakeRecipe(Prop* prop)
     {
-        return 0;
+        return 360;
     }
 
     private static unsafe int getStackModForRecipe(Prop* prop)

@@ -94,6 +94,8 @@ public static class Program
             if (!prop->slabHeader.allocated)
                 continue;
             text.Append($"prop {i} {prop->prototypeId} at {(Vector3)prop->position}");
+            if (prop->prototypeId == PropPrototypeId.MachineMaker)
+                text.Append($" goal juice {prop->data.machineMaker.storedGoalJuice}/{Constants.machineMakerGoalJuiceNeeded}");
             for (int n = 0; n < prop->nodeCount; n++)
                 text.Append(world.get(prop->getNode(n))->satisfied ? " node:on" : " node:off");
             text.AppendLine();

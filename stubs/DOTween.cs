@@ -6,7 +6,7 @@ namespace DG.Tweening
 {
     public delegate void DOSetter<in T>(T pNewValue);
 
-    public enum Ease { Linear, InQuad, OutQuad, InOutQuad }
+    public enum Ease { Linear, OutQuad }
 
     public abstract class Tween
     {
@@ -20,10 +20,8 @@ namespace DG.Tweening
             var t = duration > 0 ? elapsed / duration : 1;
             t = ease switch
             {
-                Ease.Linear => t,
-                Ease.InQuad => t * t,
                 Ease.OutQuad => t * (2 - t),
-                _ => t < 0.5f ? 2 * t * t : 1 - 2 * (1 - t) * (1 - t),
+                _ => t,
             };
             setter(from + (to - from) * t);
         }

@@ -9,7 +9,6 @@ namespace UnityEngine
 
         public static void RunFrame()
         {
-            Time.deltaTime = Time.fixedDeltaTime = 1 / 60f;
             Time.time = ++frame / 60f;
             Send("FixedUpdate");
             Send("Update");

@@ -6,9 +6,9 @@ namespace UnityEngine
 {
     public enum KeyCode
     {
-        None = 0, Escape = 27, Space = 32,
+        None = 0,
         Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, D = 100, E = 101, Q = 113, S = 115, W = 119
+        E = 101, Q = 113
     }
 
     public static class Input
@@ -30,8 +30,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float time { get; internal set; }
-        public static float deltaTime { get; internal set; } = 1 / 60f;
-        public static float fixedDeltaTime { get; internal set; } = 1 / 60f;
     }
 
     public static class Debug
@@ -42,9 +40,7 @@ namespace UnityEngine
     public static class Random
     {
         static System.Random rng = new();
-        public static void InitState(int seed) => rng = new System.Random(seed);
         public static int Range(int min, int max) => rng.Next(min, max);
-        public static float Range(float min, float max) => min + (float)rng.NextDouble() * (max - min);
     }
 
     public static class Resources

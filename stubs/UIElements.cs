@@ -8,7 +8,7 @@ using System.Xml.Linq;
 namespace UnityEngine.UIElements
 {
     public enum DisplayStyle { Flex, None }
-    public enum StyleKeyword { Undefined, Null, Auto, None, Initial }
+    public enum StyleKeyword { Auto }
 
     public struct Background { public Sprite sprite; }
 

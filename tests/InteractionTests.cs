@@ -171,6 +171,79 @@ public unsafe class InteractionTests
         Assert.Equal(1, Count(Pipe));
     }
 
+    static void Connect(PropBehaviour from, PropBehaviour to)
+    {
+        Give(Pipe, 1);
+        SystemHolder.instance.inputActionManager.add(new ConnectPipeData
+            { from = new(Part<ConnectionPointBody>(from).getHandle()), to = new(Part<ConnectionPointBody>(to).getHandle()), cost = Pipe });
+        Run(2);
+    }
+
+    [Fact]
+    public void PoweredTeleportPadTakesThePlayerToTheOtherPad()
+    {
+        var props = Start(PropPrototypeId.SourceSpark, PropPrototypeId.TeleportPad, PropPrototypeId.TeleportPad);
+        TeleportPadBehavior powered = (TeleportPadBehavior)props[1], unpowered = (TeleportPadBehavior)props[2];
+        Connect(props[0], powered);
+        Assert.Equal("Teleport", powered.GetVerb());
+        powered.Interact(null);
+        Assert.Equal(unpowered.transform.position, ExampleScene.player.transform.position);
+        Assert.Equal("Cannot teleport (not connected)", unpowered.GetVerb());
+        unpowered.Interact(null);
+        Assert.Equal(unpowered.transform.position, ExampleScene.player.transform.position);
+    }
+
+    static PropBehaviour StartWithMachineMode(KeyCode modeKey, PropPrototypeId machine)
+    {
+        var props = Start(machine, PropPrototypeId.SourceSpark, PropPrototypeId.ResearchNodeUnlockMachineMoving);
+        Connect(props[1], props[2]);
+        Unlock(props[2], modeKey);
+        ExampleScene.player.transform.position = new Vector3(0, 1.6f, -3);
+        return props[0];
+    }
+
+    static void ClickAt(Vector3 point, int button = 0)
+    {
+        ExampleScene.LookAt(point);
+        Host.Click(button);
+        Run(2);
+    }
+
+    static bool Near(Vector3 a, Vector3 b) => (a - b).magnitude < 1e-3f;
+
+    static readonly Vector3 floor = new Vector3(0, 0, -1.5f);
+
+    [Fact]
+    public void MoveModeMovesThePropOrCancels()
+    {
+        var vat = StartWithMachineMode(KeyCode.Alpha3, PropPrototypeId.BioVat);
+        Vector3 center = vat.transform.position + Vector3.up / 2;
+        ClickAt(center);
+        ClickAt(floor, 1);
+        ClickAt(floor);
+        Assert.Equal(Vector3.zero, vat.transform.position);
+        ClickAt(center);
+        ClickAt(floor);
+        Assert.True(Near((Vector3)vat.getProp()->position, floor) && Near(vat.transform.position, floor));
+    }
+
+    [Fact]
+    public void PlacerModeChoosesWithQAndEAndPaysAnItem()
+    {
+        StartWithMachineMode(KeyCode.Alpha4, PropPrototypeId.Loom);
+        foreach (KeyCode key in new[] { KeyCode.E, KeyCode.E, KeyCode.Q })
+        {
+            Host.Press(key);
+            Run(1);
+        }
+        ClickAt(floor);
+        Assert.Empty(Object.FindObjectsOfType<ReducerBehaviour>());
+        Give(Reducer, 1);
+        ClickAt(floor);
+        Assert.True(Near(Object.FindObjectsOfType<ReducerBehaviour>().Single().transform.position, floor));
+        Assert.Equal(0, Count(Reducer));
+    }
+
     [Fact]
     public void HudPromptAndQuestHideEmptyText()
     {

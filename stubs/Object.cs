@@ -180,18 +180,18 @@ namespace UnityEngine
         public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
         public T GetComponentInChildren<T>() => GetComponentsInChildren<T>().FirstOrDefault();
 
-        public T[] GetComponentsInChildren<T>()
+        public T[] GetComponentsInChildren<T>(bool includeInactive = false)
         {
             var l = new List<T>();
-            Collect(l);
+            Collect(l, includeInactive);
             return l.ToArray();
         }
 
-        void Collect<T>(List<T> l)
+        void Collect<T>(List<T> l, bool includeInactive)
         {
-            if (!activeInHierarchy) return;
+            if (!includeInactive && !activeInHierarchy) return;
             l.AddRange(comps.OfType<T>());
-            foreach (var t in transform.kids) t.gameObject.Collect(l);
+            foreach (var t in transform.kids) t.gameObject.Collect(l, includeInactive);
         }
     }
 

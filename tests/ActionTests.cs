@@ -142,5 +142,8 @@ public unsafe class ActionTests
         Assert.True(W.get(doorNode) == null);
         Assert.True(W.tryGet(W.get(from)->connectedTo) == null);
         Assert.Empty(All<PipeBody>());
+
+        Object.Instantiate(PropPrototypes.instance[P.IntermediatePipeSphere].prefab);
+        Frames(6);
     }
 }

@@ -123,8 +123,13 @@ public unsafe class InteractionTests
         Give(GreenSlate, 1);
         Click(socket);
         Assert.NotNull(Icon("light-mode"));
-        Click(socket);
+        Host.Press(KeyCode.Alpha3);
+        Run(1);
+        socket.Interact(null);
+        Run(2);
         Assert.Null(Icon("light-mode"));
+        Assert.Null(root.Q<Label>("light-mode-label"));
+        Assert.Equal("Finger mode", root.Q<Label>("finger-mode-label").text);
         Host.Press(KeyCode.Alpha2);
         Run(1);
         Assert.True(Icon("paint-mode").ClassListContains("selected"));
@@ -223,6 +228,14 @@ public unsafe class InteractionTests
         ClickAt(floor);
         Assert.Equal(Vector3.zero, vat.transform.position);
         ClickAt(center);
+        foreach (KeyCode key in new[] { KeyCode.Alpha1, KeyCode.Alpha3 })
+        {
+            Host.Press(key);
+            Run(1);
+        }
+        Assert.Contains(Object.FindObjectsOfType<Transform>(), t => t.name == "Hologram(Clone)");
+        ClickAt(new Vector3(0, 0, 20));
+        Assert.Equal(Vector3.zero, vat.transform.position);
         ClickAt(floor);
         Assert.True(Near((Vector3)vat.getProp()->position, floor) && Near(vat.transform.position, floor));
     }

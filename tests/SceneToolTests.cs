@@ -69,7 +69,7 @@ public class SceneToolTests
             decks.ResetDecks(origin);
             Assert.Same(other.transform.GetChild(0), draw());
             other.GetTransforms()[0].drawn = false;
-            Assert.Throws<IndexOutOfRangeException>(() => draw());
+            Assert.Null(draw());
         }
     }
 
@@ -156,5 +156,16 @@ public class SceneToolTests
         Assert.Equal(new Vector3(0, 0, 4.5f), info.position);
         Assert.Equal(new Vector3(0, 0, -1), info.normal);
         Assert.False(Utils.IsPipeUnderCursor(Vector3.zero, Vector3.forward, 10, 1 << 3));
+    }
+
+    [Fact]
+    public void CopyWithBehavioursDisabledSkipsTheirOnEnable()
+    {
+        var prefabs = new GameObject();
+        prefabs.SetActive(false);
+        var prefab = new GameObject();
+        prefab.transform.SetParent(prefabs.transform);
+        prefab.AddComponent<SourceMultiBehaviour>();
+        Assert.False(Utils.instantiateWithAllMonoBehavioursDisabled(prefab).GetComponent<SourceMultiBehaviour>().enabled);
     }
 }

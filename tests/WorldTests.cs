@@ -177,6 +177,16 @@ public unsafe class WorldTests
         w.data.goalData.researchPointsProduced = PropLogic.getResearchPointsRequired(1);
         Tick(120);
         Assert.Equal(PropLogic.getResearchPointsRequired(1), w.data.goalData.researchPointsProduced);
+        Assert.Equal(7, PropLogic.getTotalSubstratesAtResearchLevel(PropLogic.getResearchPointsRequired(6)));
+    }
+
+    [Fact]
+    public void SinkWithoutAnyMakerGivesNoResearch()
+    {
+        Pipe(Make(P.SourceSpark), Make(P.EndGoalSink));
+        w.data.goalData.substratesClaimed = 1;
+        Tick(1);
+        Assert.Equal(1, w.data.goalData.researchPointsProduced);
     }
 
     [Fact]

@@ -30,6 +30,10 @@ public class RandomTransformSelectorSelector : MonoBehaviour
     public Transform DrawRandomTransform()
     {
         var availableDecks = decks.Where(dd => dd.empty == false).ToArray();
+        if (availableDecks.Length == 0)
+        {
+            return null;
+        }
         var chosenIndex = Random.Range(0, availableDecks.Count());
 
         var drawable = availableDecks[chosenIndex];
@@ -53,6 +57,7 @@ public class RandomTransformSelectorSelector : MonoBehaviour
         if (availableDecks.Length == 0)
         {
             Debug.Log("No Selectors to draw from!");
+            return null;
         }
         
         var chosenIndex = Random.Range(0, availableDecks.Count());

@@ -176,8 +176,8 @@ public static class Utils
         var faker = new GameObject();
         faker.SetActive(false);
 
-        var newObject = GameObject.Instantiate(prefab);
-        foreach (var mb in newObject.GetComponentsInChildren<MonoBehaviour>())
+        var newObject = GameObject.Instantiate(prefab, faker.transform, false);
+        foreach (var mb in newObject.GetComponentsInChildren<MonoBehaviour>(true))
         {
             mb.enabled = false;
         }

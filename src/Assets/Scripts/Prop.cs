@@ -228,7 +228,7 @@ public static class PropLogic
             for (int goalSinkIndex = 0; goalSinkIndex < world.props.slabs.size; goalSinkIndex++)
             {
                 Prop* goalSink = world.props.slabs.get(goalSinkIndex);
-                if (!goalSink->slabHeader.allocated || goalSink->prototypeId != PropPrototypeId.EndGoalSink || world.goalSinkToGoalMap[goalSink->getHandleToSelf()] != inputSubstrateMaker)
+                if (!goalSink->slabHeader.allocated || goalSink->prototypeId != PropPrototypeId.EndGoalSink || !world.goalSinkToGoalMap.TryGetValue(goalSink->getHandleToSelf(), out PropHandle assignedGoal) || assignedGoal != inputSubstrateMaker)
                     continue;
 
                 for (int nodeIndex = 0; nodeIndex < goalSink->nodeCount; nodeIndex++)
@@ -455,7 +455,7 @@ public static class PropLogic
         };
 
         if (substrateCount > requirements.Length - 1)
-            return requirements.Last();
+            return long.MaxValue;
         else if (substrateCount < 0)
             return requirements.First();
         else

@@ -20,6 +20,10 @@ public class IntermediatePipeSphereBehaviour : PropBehaviour
 		unsafe
 		{
 			Prop* ptr = tryGetProp();
+			if (ptr == null)
+			{
+				return;
+			}
 			Node* ptr2 = SystemHolder.instance.world.get(ptr->getNode(0));
 			if (ptr2 == null)
 			{

@@ -98,8 +98,10 @@ public class InteractionModeSelector : MonoBehaviour
         int newIndex;
         if (activeModes[currentModeIndex] == mode)
         {
+            mode.DeactivateMode();
             newIndex = (activeModes.Count == 1) ? -1 : (currentModeIndex % (activeModes.Count - 1));
             activeModes.Remove(mode);
+            currentModeIndex = -1;
         }
         //Selection may shift around, because there were some things in front of selected mode
         else
@@ -111,6 +113,8 @@ public class InteractionModeSelector : MonoBehaviour
         }
 
         setupUi(newIndex);
+        if (currentModeIndex == -1 && newIndex != -1)
+            SkipToMode(newIndex);
     }
 
     void setModeEnabled(InteractionMode mode, bool enabled)

@@ -61,6 +61,7 @@ public class MoveObjectInteraction : InteractionMode
     {
         base.ActivateMode();
         ChangeModeText("Move Object mode");
+        hologramInstance.SetActive(selectedSomething);
     }
 
     public override void DeactivateMode()
@@ -143,7 +144,7 @@ public class MoveObjectInteraction : InteractionMode
                 hologramInstance.transform.Rotate(new Vector3(90, 0, 0));
                 hologramInstance.transform.Rotate(new Vector3(0, rotationAmount, 0));
 
-                HologramInInteractionRange();
+                if (!HologramInInteractionRange()) return;
 
                 if (Input.GetMouseButtonDown(0))
                 {

@@ -123,6 +123,9 @@ public unsafe class InteractionTests
         Give(GreenSlate, 1);
         Click(socket);
         Assert.NotNull(Icon("light-mode"));
+        Click(socket);
+        Assert.Null(Icon("light-mode"));
+        Click(socket);
         Host.Press(KeyCode.Alpha3);
         Run(1);
         socket.Interact(null);

@@ -143,19 +143,19 @@ public static class PropLogic
                         }
                     case PropPrototypeId.ResearchNodeUnlockMachineMoving:
                         {
-                            world.data.researchData.setUnlocked(ResearchId.HackPropMovement, prop->getUpgraded(0) && world.get(prop->getNode(0))->satisfied);
+                            world.data.researchData.setUnlocked(ResearchId.MachineMoving, prop->getUpgraded(0) && world.get(prop->getNode(0))->satisfied);
 
                             break;
                         }
                     case PropPrototypeId.ResearchNodeUnlockDisintegratorTool:
                         {
-                            world.data.researchData.setUnlocked(ResearchId.HackDisintegrate, prop->getUpgraded(0) && world.get(prop->getNode(0))->satisfied);
+                            world.data.researchData.setUnlocked(ResearchId.DisintegrationTool, prop->getUpgraded(0) && world.get(prop->getNode(0))->satisfied);
 
                             break;
                         }
                     case PropPrototypeId.ResearchNodeUnlockOverrideModules:
                         {
-                            world.data.researchData.setUnlocked(ResearchId.Overrides, prop->getUpgraded(0) && world.get(prop->getNode(0))->satisfied);
+                            world.data.researchData.setUnlocked(ResearchId.OverrideModules, prop->getUpgraded(0) && world.get(prop->getNode(0))->satisfied);
 
                             break;
                         }

@@ -32,10 +32,7 @@ public enum FluidPrototypeId
 
 public enum ResearchId
 {
-    Base, HackSpikes, Platforms, Pipes, Lights, HackPropMovement, HackDisintegrate, Overrides,
-    MachineMoving = HackPropMovement,
-    DisintegrationTool = HackDisintegrate,
-    OverrideModules = Overrides,
+    Base, HackSpikes, Platforms, Pipes, Lights, MachineMoving, DisintegrationTool, OverrideModules,
 }
 
 public static class Constants

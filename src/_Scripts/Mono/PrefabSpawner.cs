@@ -8,16 +8,16 @@ public class PrefabSpawner : MonoBehaviour
 
 	public void Generate()
 	{
-		for (int num = base.transform.childCount - 1; num > 0; num--)
+		for (int i = base.transform.childCount - 1; i > 0; i--)
 		{
-			Object.Destroy(base.transform.GetChild(num).gameObject);
+			Object.Destroy(base.transform.GetChild(i).gameObject);
 		}
 		GameObject[] array = prefabs;
-		foreach (GameObject gameObject in array)
+		foreach (GameObject prefab in array)
 		{
 			for (int j = 0; j < quantityOfEach; j++)
 			{
-				Object.Instantiate(gameObject, base.transform, true);
+				Object.Instantiate(prefab, base.transform, true);
 			}
 		}
 	}

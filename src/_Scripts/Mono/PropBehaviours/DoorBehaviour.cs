@@ -29,10 +29,10 @@ public abstract class DoorBehaviour : PropBehaviour
 			{
 				return;
 			}
-			bool flag = ShouldBeOpen();
-			if (flag != lastOpen)
+			bool shouldBeOpen = ShouldBeOpen();
+			if (shouldBeOpen != lastOpen)
 			{
-				lastOpen = flag;
+				lastOpen = shouldBeOpen;
 				doorAnimIndicator.SetState(lastOpen);
 			}
 		}
@@ -42,29 +42,29 @@ public abstract class DoorBehaviour : PropBehaviour
 	{
 		unsafe
 		{
-			Prop* ptr = SystemHolder.instance.world.tryGet(propHandle, PropPrototypeId);
-			if (ptr == null)
+			Prop* prop = SystemHolder.instance.world.tryGet(propHandle, PropPrototypeId);
+			if (prop == null)
 			{
 				return false;
 			}
-			bool flag = false;
-			bool flag2 = false;
+			bool fluidSatisfied = false;
+			bool itemInserted = false;
 			if (needsFluid)
 			{
-				for (int i = 0; i < ptr->nodeCount; i++)
+				for (int i = 0; i < prop->nodeCount; i++)
 				{
-					NodeHandle nodeHandle = ptr->getNode(i);
+					NodeHandle nodeHandle = prop->getNode(i);
 					if (SystemHolder.instance.world.get(nodeHandle)->satisfied)
 					{
-						flag = true;
+						fluidSatisfied = true;
 					}
 				}
 			}
 			if (needsItem)
 			{
-				flag2 = ptr->getUpgraded(0);
+				itemInserted = prop->getUpgraded(0);
 			}
-			return (needsItem && flag2) || (needsFluid && flag);
+			return (needsItem && itemInserted) || (needsFluid && fluidSatisfied);
 		}
 	}
 

@@ -5,20 +5,20 @@ public class EndGoalSinkBehaviour : PropBehaviour, IAmMovable
 	public override void Update()
 	{
 		base.Update();
-		int num = 0;
+		int satisfiedNodes = 0;
 		unsafe
 		{
-			Prop* ptr = SystemHolder.instance.world.tryGet(propHandle);
-			if (ptr == null)
+			Prop* prop = SystemHolder.instance.world.tryGet(propHandle);
+			if (prop == null)
 			{
 				return;
 			}
-			for (int i = 0; i < ptr->nodeCount; i++)
+			for (int i = 0; i < prop->nodeCount; i++)
 			{
-				NodeHandle nodeHandle = ptr->getNode(i);
+				NodeHandle nodeHandle = prop->getNode(i);
 				if (SystemHolder.instance.world.get(nodeHandle)->satisfied)
 				{
-					num++;
+					satisfiedNodes++;
 				}
 			}
 		}

@@ -12,29 +12,29 @@ public class IntermediatePipeSphereBehaviour : PropBehaviour
 
 	public override void Update()
 	{
-		ulong num = 6L;
-		if ((ulong)base.gameObject.GetInstanceID() % num != SystemHolder.instance.world.data.currentTick % num)
+		ulong updateInterval = 6L;
+		if ((ulong)base.gameObject.GetInstanceID() % updateInterval != SystemHolder.instance.world.data.currentTick % updateInterval)
 		{
 			return;
 		}
 		unsafe
 		{
-			Prop* ptr = tryGetProp();
-			if (ptr == null)
+			Prop* prop = tryGetProp();
+			if (prop == null)
 			{
 				return;
 			}
-			Node* ptr2 = SystemHolder.instance.world.get(ptr->getNode(0));
-			if (ptr2 == null)
+			Node* node = SystemHolder.instance.world.get(prop->getNode(0));
+			if (node == null)
 			{
 				return;
 			}
 			bool active = true;
-			for (int i = 0; i < ptr2->connectionPointCount; i++)
+			for (int i = 0; i < node->connectionPointCount; i++)
 			{
-				ConnectionPointHandle connectionPointHandle = ptr2->getConnectionPoint(i);
-				ConnectionPoint* ptr3 = SystemHolder.instance.world.get(connectionPointHandle);
-				if (SystemHolder.instance.world.tryGet(ptr3->connectedTo) == null)
+				ConnectionPointHandle connectionPointHandle = node->getConnectionPoint(i);
+				ConnectionPoint* point = SystemHolder.instance.world.get(connectionPointHandle);
+				if (SystemHolder.instance.world.tryGet(point->connectedTo) == null)
 				{
 					active = false;
 					break;

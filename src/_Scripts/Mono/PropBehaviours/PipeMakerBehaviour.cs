@@ -18,8 +18,8 @@ public class PipeMakerBehaviour : PropBehaviour, IAmMovable, IOwnParts
 
 	public override void Update()
 	{
-		ulong num = 12L;
-		if ((ulong)base.gameObject.GetInstanceID() % num != SystemHolder.instance.world.data.currentTick % num)
+		ulong updateInterval = 12L;
+		if ((ulong)base.gameObject.GetInstanceID() % updateInterval != SystemHolder.instance.world.data.currentTick % updateInterval)
 		{
 			return;
 		}

@@ -26,18 +26,18 @@ public class RecyclerBehavior : PropBehaviour, IAmMovable, IOwnParts
 	public override void Update()
 	{
 		base.Update();
-		ulong num = 12L;
-		if ((ulong)base.gameObject.GetInstanceID() % num != SystemHolder.instance.world.data.currentTick % num)
+		ulong updateInterval = 12L;
+		if ((ulong)base.gameObject.GetInstanceID() % updateInterval != SystemHolder.instance.world.data.currentTick % updateInterval)
 		{
 			return;
 		}
 		unsafe
 		{
-			Prop* ptr = SystemHolder.instance.world.tryGet(propHandle, PropPrototypeId.Recycler);
-			if (ptr != null)
+			Prop* prop = SystemHolder.instance.world.tryGet(propHandle, PropPrototypeId.Recycler);
+			if (prop != null)
 			{
-				outputSlot.SetAmount(ptr->data.itemMaker.storedCount);
-				inputSlot.SetAmount(ptr->data.itemMaker.inputCount);
+				outputSlot.SetAmount(prop->data.itemMaker.storedCount);
+				inputSlot.SetAmount(prop->data.itemMaker.inputCount);
 				updateVisualisation();
 			}
 		}

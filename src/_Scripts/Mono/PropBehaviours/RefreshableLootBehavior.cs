@@ -37,19 +37,19 @@ public class RefreshableLootBehavior : PropBehaviour, IOwnParts
 
 	public override void Update()
 	{
-		ulong num = 12L;
-		if ((ulong)base.gameObject.GetInstanceID() % num != SystemHolder.instance.world.data.currentTick % num)
+		ulong updateInterval = 12L;
+		if ((ulong)base.gameObject.GetInstanceID() % updateInterval != SystemHolder.instance.world.data.currentTick % updateInterval)
 		{
 			return;
 		}
 		unsafe
 		{
-			Prop* ptr = SystemHolder.instance.world.tryGet(propHandle, PropPrototypeId);
-			if (ptr == null)
+			Prop* prop = SystemHolder.instance.world.tryGet(propHandle, PropPrototypeId);
+			if (prop == null)
 			{
 				return;
 			}
-			outputSlot.SetAmount(ptr->data.refreshable.storedAmount);
+			outputSlot.SetAmount(prop->data.refreshable.storedAmount);
 			if (openSocket != null)
 			{
 				openSocket.UpdateVisuals();

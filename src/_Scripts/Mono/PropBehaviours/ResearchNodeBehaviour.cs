@@ -11,8 +11,8 @@ public abstract class ResearchNodeBehaviour : PropBehaviour
 
 	public override void Update()
 	{
-		ulong num = 12L;
-		if ((ulong)base.gameObject.GetInstanceID() % num != SystemHolder.instance.world.data.currentTick % num)
+		ulong updateInterval = 12L;
+		if ((ulong)base.gameObject.GetInstanceID() % updateInterval != SystemHolder.instance.world.data.currentTick % updateInterval)
 		{
 			return;
 		}

@@ -44,9 +44,9 @@ public class SubstrateMakerBehaviour : PropBehaviour, IInteractable
 	public override void Update()
 	{
 		base.Update();
-		bool flag = PropLogic.getAvailableSubstrates(SystemHolder.instance.world) > 0;
-		float num = (flag ? 1f : PropLogic.GetNextSubstrateCompletion(SystemHolder.instance.world));
-		substrateReadyIndicator.SetState(flag);
-		substrateProgressIndicator.SetState(flag ? 1f : num);
+		bool substrateAvailable = PropLogic.getAvailableSubstrates(SystemHolder.instance.world) > 0;
+		float completion = (substrateAvailable ? 1f : PropLogic.GetNextSubstrateCompletion(SystemHolder.instance.world));
+		substrateReadyIndicator.SetState(substrateAvailable);
+		substrateProgressIndicator.SetState(substrateAvailable ? 1f : completion);
 	}
 }

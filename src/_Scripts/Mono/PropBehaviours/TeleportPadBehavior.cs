@@ -30,23 +30,23 @@ public class TeleportPadBehavior : PropBehaviour, IInteractable
 	{
 		unsafe
 		{
-			Prop* ptr = tryGetProp();
-			if (ptr == null)
+			Prop* prop = tryGetProp();
+			if (prop == null)
 			{
 				return;
 			}
 			World world = SystemHolder.instance.world;
-			if (!world.get(ptr->getNode(0))->satisfied)
+			if (!world.get(prop->getNode(0))->satisfied)
 			{
 				return;
 			}
-			PropHandle handleToSelf = ptr->getHandleToSelf();
+			PropHandle handleToSelf = prop->getHandleToSelf();
 			for (int i = 0; i < world.props.slabs.size; i++)
 			{
-				Prop* ptr2 = world.props.slabs.get(i);
-				if (ptr2->slabHeader.allocated && ptr2->prototypeId == PropPrototypeId.TeleportPad && ptr2->data.telepad.group == ptr->data.telepad.group && ptr2->getHandleToSelf() != handleToSelf)
+				Prop* otherPad = world.props.slabs.get(i);
+				if (otherPad->slabHeader.allocated && otherPad->prototypeId == PropPrototypeId.TeleportPad && otherPad->data.telepad.group == prop->data.telepad.group && otherPad->getHandleToSelf() != handleToSelf)
 				{
-					SystemHolder.instance.playerObject.teleport((Vector3)ptr2->position, default(Vector3));
+					SystemHolder.instance.playerObject.teleport((Vector3)otherPad->position, default(Vector3));
 					return;
 				}
 			}
@@ -69,8 +69,8 @@ public class TeleportPadBehavior : PropBehaviour, IInteractable
 		base.Update();
 		unsafe
 		{
-			Prop* ptr = tryGetProp();
-			if (ptr == null)
+			Prop* prop = tryGetProp();
+			if (prop == null)
 			{
 				return;
 			}
@@ -80,10 +80,10 @@ public class TeleportPadBehavior : PropBehaviour, IInteractable
 				MeshRenderer[] componentsInChildren = GetComponentsInChildren<MeshRenderer>();
 				foreach (MeshRenderer meshRenderer in componentsInChildren)
 				{
-					meshRenderer.material = groupMaterials[ptr->data.telepad.group];
+					meshRenderer.material = groupMaterials[prop->data.telepad.group];
 				}
 			}
-			satisfied = SystemHolder.instance.world.get(ptr->getNode(0))->satisfied;
+			satisfied = SystemHolder.instance.world.get(prop->getNode(0))->satisfied;
 		}
 	}
 }

@@ -154,8 +154,8 @@ public class MoveObjectInteraction : InteractionMode
                         new MovePropData
                         {
                             prop = currentlyMoving,
-                            position = (Vec3f)(info.position),
-                            eulerRotation = (Vec3f)(hologramInstance.transform.eulerAngles)
+                            position = info.position,
+                            eulerRotation = hologramInstance.transform.eulerAngles
                         }
                     );
                     currentlyMoving = new PropNetworkIdentifier();

@@ -110,8 +110,7 @@ public class ObjectPlacerInteraction : InteractionMode
 
     private void SpawnHologram()
     {
-        GameObject newHologram = Instantiate(hologramPrefab);
-        hologram = newHologram;
+        hologram = Instantiate(hologramPrefab);
     }
 
     protected virtual void ChangeSelection(int step)
@@ -139,7 +138,7 @@ public class ObjectPlacerInteraction : InteractionMode
                 propPrototypeId = buildingOptions[currentPlaceableIndex],
                 position = lastInfo.position,
                 eulerRotation = Utils.alignObjectToSurface(lastInfo.normal)
-            }); ;
+            });
 
             Destroy(hologram);
             hologram = null;

@@ -8,16 +8,15 @@ public class PrefabSpawner : MonoBehaviour
 
 	public void Generate()
 	{
-		for (int i = base.transform.childCount - 1; i > 0; i--)
+		for (int i = transform.childCount - 1; i > 0; i--)
 		{
-			Object.Destroy(base.transform.GetChild(i).gameObject);
+			Destroy(transform.GetChild(i).gameObject);
 		}
-		GameObject[] array = prefabs;
-		foreach (GameObject prefab in array)
+		foreach (GameObject prefab in prefabs)
 		{
 			for (int j = 0; j < quantityOfEach; j++)
 			{
-				Object.Instantiate(prefab, base.transform, true);
+				Instantiate(prefab, transform, true);
 			}
 		}
 	}

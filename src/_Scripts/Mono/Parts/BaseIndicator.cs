@@ -12,9 +12,9 @@ public class BaseIndicator : MonoBehaviour
 	public void SetState(bool state)
 	{
 		this.state = state;
-		for (int i = 0; i < base.transform.childCount; i++)
+		for (int i = 0; i < transform.childCount; i++)
 		{
-			base.transform.GetChild(i).gameObject.SetActive(state);
+			transform.GetChild(i).gameObject.SetActive(state);
 		}
 	}
 }

@@ -6,7 +6,7 @@ public abstract class PropPart : MonoBehaviour
 
 	public void Awake()
 	{
-		for (Transform parent = base.transform; owner == null; parent = parent.parent)
+		for (Transform parent = transform; owner == null; parent = parent.parent)
 		{
 			owner = parent.GetComponent<PropBehaviour>();
 		}
@@ -19,6 +19,6 @@ public abstract class PropPart : MonoBehaviour
 
 	public GameObject GetGameObject()
 	{
-		return base.gameObject;
+		return gameObject;
 	}
 }

@@ -10,8 +10,8 @@ public class PipeBody : MonoBehaviour
 	{
 		Vector3 start = from.transform.position;
 		Vector3 end = to.transform.position;
-		base.transform.position = (start + end) * 0.5f;
-		base.transform.LookAt(end);
+		transform.position = (start + end) * 0.5f;
+		transform.LookAt(end);
 		GetComponent<BoxCollider>().size = new Vector3(0.25f, 0.25f, (end - start).magnitude);
 	}
 

@@ -21,13 +21,13 @@ public class CollectableGenericItemBehavior : CollectableItemBehavior
 			{
 				return;
 			}
-			base.givenItem = (InventoryItemPrototypeId)prop->data.collectable.givenItem;
-			for (int i = 0; i < base.transform.childCount; i++)
+			givenItem = (InventoryItemPrototypeId)prop->data.collectable.givenItem;
+			for (int i = 0; i < transform.childCount; i++)
 			{
-				if (base.transform.GetChild(i).gameObject.name == base.givenItem.ToString())
+				if (transform.GetChild(i).gameObject.name == givenItem.ToString())
 				{
-					base.transform.GetChild(0).gameObject.SetActive(false);
-					base.transform.GetChild(i).gameObject.SetActive(true);
+					transform.GetChild(0).gameObject.SetActive(false);
+					transform.GetChild(i).gameObject.SetActive(true);
 					break;
 				}
 			}

@@ -35,6 +35,6 @@ public class CollectableItemBehavior : PropBehaviour, IInteractable
 
 	public UnityEngine.GameObject GetGameObject()
 	{
-		return base.gameObject;
+		return gameObject;
 	}
 }

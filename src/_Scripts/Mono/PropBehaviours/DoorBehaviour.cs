@@ -53,8 +53,7 @@ public abstract class DoorBehaviour : PropBehaviour
 			{
 				for (int i = 0; i < prop->nodeCount; i++)
 				{
-					NodeHandle nodeHandle = prop->getNode(i);
-					if (SystemHolder.instance.world.get(nodeHandle)->satisfied)
+					if (SystemHolder.instance.world.get(prop->getNode(i))->satisfied)
 					{
 						fluidSatisfied = true;
 					}

@@ -10,6 +10,6 @@ public class DoorHatchBehaviour : DoorBehaviour, IOwnParts
 	public override void Awake()
 	{
 		base.Awake();
-		openSocket.Setup(base.gameObject);
+		openSocket.Setup(gameObject);
 	}
 }

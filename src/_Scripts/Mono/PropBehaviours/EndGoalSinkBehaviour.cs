@@ -15,8 +15,7 @@ public class EndGoalSinkBehaviour : PropBehaviour, IAmMovable
 			}
 			for (int i = 0; i < prop->nodeCount; i++)
 			{
-				NodeHandle nodeHandle = prop->getNode(i);
-				if (SystemHolder.instance.world.get(nodeHandle)->satisfied)
+				if (SystemHolder.instance.world.get(prop->getNode(i))->satisfied)
 				{
 					satisfiedNodes++;
 				}

@@ -12,8 +12,8 @@ public class IntermediatePipeSphereBehaviour : PropBehaviour
 
 	public override void Update()
 	{
-		ulong updateInterval = 6L;
-		if ((ulong)base.gameObject.GetInstanceID() % updateInterval != SystemHolder.instance.world.data.currentTick % updateInterval)
+		ulong updateInterval = 6;
+		if ((ulong)gameObject.GetInstanceID() % updateInterval != SystemHolder.instance.world.data.currentTick % updateInterval)
 		{
 			return;
 		}
@@ -32,8 +32,7 @@ public class IntermediatePipeSphereBehaviour : PropBehaviour
 			bool active = true;
 			for (int i = 0; i < node->connectionPointCount; i++)
 			{
-				ConnectionPointHandle connectionPointHandle = node->getConnectionPoint(i);
-				ConnectionPoint* point = SystemHolder.instance.world.get(connectionPointHandle);
+				ConnectionPoint* point = SystemHolder.instance.world.get(node->getConnectionPoint(i));
 				if (SystemHolder.instance.world.tryGet(point->connectedTo) == null)
 				{
 					active = false;

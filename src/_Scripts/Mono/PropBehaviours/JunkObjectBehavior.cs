@@ -41,7 +41,7 @@ public class JunkObjectBehavior : PropBehaviour, IDisintegrate
 
 	public GameObject GetGameObject()
 	{
-		return base.gameObject;
+		return gameObject;
 	}
 
 	public override void resetVisualisation()

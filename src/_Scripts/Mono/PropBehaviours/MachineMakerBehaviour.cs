@@ -12,17 +12,16 @@ public class MachineMakerBehaviour : PropBehaviour, IAmMovable, IOwnParts
 	public override void Awake()
 	{
 		base.Awake();
-		RecipeSelector[] array = recipeButtons;
-		foreach (RecipeSelector recipeSelector in array)
+		foreach (RecipeSelector recipeSelector in recipeButtons)
 		{
-			recipeSelector.Setup(base.gameObject);
+			recipeSelector.Setup(gameObject);
 		}
 	}
 
 	public override void Update()
 	{
-		ulong updateInterval = 12L;
-		if ((ulong)base.gameObject.GetInstanceID() % updateInterval != SystemHolder.instance.world.data.currentTick % updateInterval)
+		ulong updateInterval = 12;
+		if ((ulong)gameObject.GetInstanceID() % updateInterval != SystemHolder.instance.world.data.currentTick % updateInterval)
 		{
 			return;
 		}

@@ -11,9 +11,9 @@ public class OpenableBehavior : PropBehaviour, IOwnParts
 
 	public override void OnEnable()
 	{
-		if (!(openSocket == null))
+		if (openSocket != null)
 		{
-			openSocket.Setup(base.gameObject);
+			openSocket.Setup(gameObject);
 		}
 	}
 

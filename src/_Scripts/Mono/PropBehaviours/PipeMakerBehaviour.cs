@@ -9,17 +9,16 @@ public class PipeMakerBehaviour : PropBehaviour, IAmMovable, IOwnParts
 
 	public override void OnEnable()
 	{
-		RecipeSelector[] array = recipeButtons;
-		foreach (RecipeSelector recipeSelector in array)
+		foreach (RecipeSelector recipeSelector in recipeButtons)
 		{
-			recipeSelector.Setup(base.gameObject);
+			recipeSelector.Setup(gameObject);
 		}
 	}
 
 	public override void Update()
 	{
-		ulong updateInterval = 12L;
-		if ((ulong)base.gameObject.GetInstanceID() % updateInterval != SystemHolder.instance.world.data.currentTick % updateInterval)
+		ulong updateInterval = 12;
+		if ((ulong)gameObject.GetInstanceID() % updateInterval != SystemHolder.instance.world.data.currentTick % updateInterval)
 		{
 			return;
 		}
@@ -30,8 +29,7 @@ public class PipeMakerBehaviour : PropBehaviour, IAmMovable, IOwnParts
 				return;
 			}
 		}
-		RecipeSelector[] array = recipeButtons;
-		foreach (RecipeSelector recipeSelector in array)
+		foreach (RecipeSelector recipeSelector in recipeButtons)
 		{
 			recipeSelector.setOwnerRecipe(InventoryItemPrototypeId.None);
 		}

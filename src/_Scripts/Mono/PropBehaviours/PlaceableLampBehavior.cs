@@ -38,6 +38,6 @@ public class PlaceableLampBehavior : PropBehaviour, IAmMovable, IDisintegrate
 
 	public GameObject GetGameObject()
 	{
-		return base.gameObject;
+		return gameObject;
 	}
 }

@@ -59,8 +59,7 @@ public abstract class PropBehaviour : MonoBehaviour
 
 	public virtual void updateVisualisation()
 	{
-		ItemSocket[] array = itemSockets;
-		foreach (ItemSocket itemSocket in array)
+		foreach (ItemSocket itemSocket in itemSockets)
 		{
 			itemSocket.UpdateVisuals();
 		}

@@ -19,15 +19,15 @@ public class RecyclerBehavior : PropBehaviour, IAmMovable, IOwnParts
 	public override void OnEnable()
 	{
 		base.OnEnable();
-		outputSlot.Setup(base.gameObject);
-		inputSlot.Setup(base.gameObject);
+		outputSlot.Setup(gameObject);
+		inputSlot.Setup(gameObject);
 	}
 
 	public override void Update()
 	{
 		base.Update();
-		ulong updateInterval = 12L;
-		if ((ulong)base.gameObject.GetInstanceID() % updateInterval != SystemHolder.instance.world.data.currentTick % updateInterval)
+		ulong updateInterval = 12;
+		if ((ulong)gameObject.GetInstanceID() % updateInterval != SystemHolder.instance.world.data.currentTick % updateInterval)
 		{
 			return;
 		}

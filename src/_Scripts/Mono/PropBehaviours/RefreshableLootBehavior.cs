@@ -23,22 +23,22 @@ public class RefreshableLootBehavior : PropBehaviour, IOwnParts
 	public override void Awake()
 	{
 		base.Awake();
-		outputSlot.Setup(base.gameObject);
+		outputSlot.Setup(gameObject);
 	}
 
 	public override void resetVisualisation()
 	{
 		if (openSocket != null)
 		{
-			openSocket.Setup(base.gameObject);
+			openSocket.Setup(gameObject);
 		}
 		outputSlot.SetSlotMaxSize(maxAmount);
 	}
 
 	public override void Update()
 	{
-		ulong updateInterval = 12L;
-		if ((ulong)base.gameObject.GetInstanceID() % updateInterval != SystemHolder.instance.world.data.currentTick % updateInterval)
+		ulong updateInterval = 12;
+		if ((ulong)gameObject.GetInstanceID() % updateInterval != SystemHolder.instance.world.data.currentTick % updateInterval)
 		{
 			return;
 		}

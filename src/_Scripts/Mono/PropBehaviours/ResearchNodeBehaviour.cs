@@ -11,8 +11,8 @@ public abstract class ResearchNodeBehaviour : PropBehaviour
 
 	public override void Update()
 	{
-		ulong updateInterval = 12L;
-		if ((ulong)base.gameObject.GetInstanceID() % updateInterval != SystemHolder.instance.world.data.currentTick % updateInterval)
+		ulong updateInterval = 12;
+		if ((ulong)gameObject.GetInstanceID() % updateInterval != SystemHolder.instance.world.data.currentTick % updateInterval)
 		{
 			return;
 		}

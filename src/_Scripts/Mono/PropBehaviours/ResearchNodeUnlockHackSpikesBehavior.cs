@@ -28,6 +28,6 @@ public class ResearchNodeUnlockHackSpikesBehavior : ResearchNodeBehaviour, IInte
 
 	public GameObject GetGameObject()
 	{
-		return base.gameObject;
+		return gameObject;
 	}
 }

@@ -13,8 +13,8 @@ public class SourceMultiBehaviour : PropBehaviour, IOwnParts
 
 	private void OnEnable()
 	{
-		upgrade0.Setup(base.gameObject);
-		upgrade1.Setup(base.gameObject);
+		upgrade0.Setup(gameObject);
+		upgrade1.Setup(gameObject);
 	}
 
 	public PropHandle GetHandle()

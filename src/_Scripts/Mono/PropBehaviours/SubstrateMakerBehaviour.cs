@@ -38,7 +38,7 @@ public class SubstrateMakerBehaviour : PropBehaviour, IInteractable
 
 	public GameObject GetGameObject()
 	{
-		return base.gameObject;
+		return gameObject;
 	}
 
 	public override void Update()

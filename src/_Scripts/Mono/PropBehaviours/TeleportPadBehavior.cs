@@ -51,7 +51,7 @@ public class TeleportPadBehavior : PropBehaviour, IInteractable
 				}
 			}
 		}
-		SUtil.ReleaseAssert(condition: false, "A player interacted with a pad and no destinations were found, this should never happen");
+		SUtil.ReleaseAssert(false, "A player interacted with a pad and no destinations were found, this should never happen");
 	}
 
 	public bool IsInteractable(InteractionMode interactionMode)
@@ -61,7 +61,7 @@ public class TeleportPadBehavior : PropBehaviour, IInteractable
 
 	public GameObject GetGameObject()
 	{
-		return base.gameObject;
+		return gameObject;
 	}
 
 	public override void Update()
@@ -77,8 +77,7 @@ public class TeleportPadBehavior : PropBehaviour, IInteractable
 			if (!matSet)
 			{
 				matSet = true;
-				MeshRenderer[] componentsInChildren = GetComponentsInChildren<MeshRenderer>();
-				foreach (MeshRenderer meshRenderer in componentsInChildren)
+				foreach (MeshRenderer meshRenderer in GetComponentsInChildren<MeshRenderer>())
 				{
 					meshRenderer.material = groupMaterials[prop->data.telepad.group];
 				}

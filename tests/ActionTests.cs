@@ -44,7 +44,7 @@ public unsafe class ActionTests
     public void PlacingPaysAndTheSyncerFollowsThePlacedProp()
     {
         ExampleScene.Start();
-        var lampData = new PlacePropWithCostData { propPrototypeId = P.PlaceableLamp, position = new Vec3f(2, 0, 1), cost = (int)I.LightUnit };
+        var lampData = new PlacePropWithCostData { propPrototypeId = P.PlaceableLamp, position = new Vec3f(2, 0, 1), cost = I.LightUnit };
         Do(lampData);
         Assert.Empty(All<PlaceableLampBehavior>());
         Give(I.LightUnit, 1);

@@ -22,7 +22,7 @@ public static class PropLogic
         switch (prop->prototypeId)
         {
             case PropPrototypeId.PlaceableLamp:
-                prop->data.junk.givenItem = 16;
+                prop->data.junk.givenItem = (int)InventoryItemPrototypeId.LightUnit;
                 break;
             case PropPrototypeId.OverheadLocker:
             case PropPrototypeId.ToolRack:

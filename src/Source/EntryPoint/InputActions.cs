@@ -18,7 +18,7 @@ public struct PlacePropWithCostData
     public PropPrototypeId propPrototypeId;
     public Vec3f position;
     public Vec3f eulerRotation;
-    public int cost;
+    public InventoryItemPrototypeId cost;
 }
 
 public struct PlacePropUsingItemData
@@ -106,8 +106,8 @@ public class InputActionManager
             Prop* prop = null;
             switch (action)
             {
-                case PlacePropWithCostData data when canPay(world, (InventoryItemPrototypeId)data.cost):
-                    pay(world, (InventoryItemPrototypeId)data.cost, -1);
+                case PlacePropWithCostData data when canPay(world, data.cost):
+                    pay(world, data.cost, -1);
                     placeProp(world, data.propPrototypeId, data.position, data.eulerRotation);
                     break;
                 case PlacePropUsingItemData data when canPay(world, PropPrototypes.instance[data.propPrototypeId].itemId):

@@ -49,9 +49,9 @@ public abstract class InteractionMode : MonoBehaviour
     public virtual void SetupMode(VisualElement root)
     {
         uiRoot = root;
-        tooltipElement = root.Q<VisualElement>("crosshair-right");
-        toolNameElement = root.Q<VisualElement>("bottom-center");
-        interactionPromptElement = root.Q<VisualElement>("crosshair-left");
+        tooltipElement = root.Q<VisualElement>(tooltipHolder);
+        toolNameElement = root.Q<VisualElement>(toolNameHolder);
+        interactionPromptElement = root.Q<VisualElement>(interactionPromptHolder);
     }
 
     protected void ChangeModeText(string text)

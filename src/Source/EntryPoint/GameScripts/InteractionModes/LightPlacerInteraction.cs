@@ -67,7 +67,7 @@ public class LightPlacerInteraction : InteractionMode
                 propPrototypeId = propPrototypeId,
                 position = info.position,
                 eulerRotation = Utils.alignObjectToSurface(info.normal),
-                cost = 16,
+                cost = InventoryItemPrototypeId.LightUnit,
             });
         }
         else if(Input.GetMouseButtonDown(1) && prop != null)
